@@ -1,0 +1,11 @@
+using UnityEngine;
+using braterel.managers;
+
+/// <summary>
+/// Registered in Awake so others can reach it through SingletonUtil.
+/// </summary>
+public class TextManager : TextBundleManager {
+    void Awake () {
+        SingletonUtil.RegisterSingleton<TextManager>(this);
+    }
+}
