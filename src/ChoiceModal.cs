@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using braterel.extensions;
 using System.Linq;
 
 public class ChoiceModal : GenericModalWindow {

@@ -168,3 +168,8 @@ public enum Windows
   Message,
   Menu,
 }
+
+public enum Streamables
+{
+  All = -1,
+}

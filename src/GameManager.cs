@@ -1,13 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using braterel.managers;
 using UnityEngine.EventSystems;
-using braterel.characters;
-using braterel.extensions;
 using System.Text;
 using Boomlagoon.JSON;
-using braterel.texts;
-using braterel.data;
 using System;
 using System.Linq;
 
@@ -170,7 +165,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     IEnumerator OnGameOver () {
         yield return new WaitForSeconds (2f);
-        screenManager.Open((int)ScreenID.GameOver);
+        screenManager.Open((int)Screens.GameOver);
     }
     void ClearSavedGame () {
         PlayerPrefs.DeleteKey(GamePlayerPrefKeys.SavedGame.ToString());
@@ -180,7 +175,7 @@ public class GameManager : MonoBehaviour {
 
     public void DisplayHighScores () {
         string mode = activeScenario.title;
-        var gameOverScreen = screenManager.Open((int)ScreenID.HighScore ) as HighScoreScreen ;
+        var gameOverScreen = screenManager.Open((int)Screens.HighScores ) as HighScoreScreen ;
         gameOverScreen.LoadScores(mode);
     }
 
@@ -213,7 +208,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public ChoiceModal DisplayChoiceModal () {
-        var choiceModal = modalManager.OpenModal((int)ModalID.ChoiceBox) as ChoiceModal;
+        var choiceModal = modalManager.OpenModal((int)Modals.Choice) as ChoiceModal;
         
         return choiceModal;
     }

@@ -62,12 +62,12 @@ public class GameOverWindow : GenericWindow {
 		string scoreLabel = textManager.GetText ("FinalScoreLabel");
 		if (type == State.Lose) {
 			backgroundSound.sound = Sounds.None;
-			soundManager.PlayClip((int)Sounds.GameOver);
+			soundManager.PlayClip((int)Sounds.WarriorDeath);
 			actionButtonLabel.text = textManager.GetText ("RetryLabel");
 
 		} else {
 			backgroundSound.sound = Sounds.None;
-			soundManager.PlayClip((int)Sounds.HighScore);
+			soundManager.PlayClip((int)Sounds.WarriorWin);
 
 			actionButtonLabel.text = textManager.GetText ("HighScoreLabel");
 
@@ -120,7 +120,7 @@ public class GameOverWindow : GenericWindow {
 	}
 
 	public void OnActionButton() {
-		soundManager.PlayClip ((int)Sounds.SwitchScreen);
+		soundManager.PlayClip ((int)Sounds.Select);
 
 		State state = gameManager.state;
 		// A lost game offers a restart, and any other ending opens the score list, matching the
@@ -135,6 +135,6 @@ public class GameOverWindow : GenericWindow {
 	}
 
 	public void OnNewGame() {
-		screenManager.Open (ScreenNames.Start);
+		screenManager.Open ((int)Screens.Start);
 	}
 }

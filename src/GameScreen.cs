@@ -578,7 +578,7 @@ public class GameScreen : GenericWindow {
 						
 					} else {
 						ShowDaysLeftMessage(); 
-						soundManager.PlayClip(SoundClips.Step, default(Vector3), false); 
+						soundManager.PlayClip((int)Sounds.EmptyTile); 
 					}
 			}
 			
@@ -604,7 +604,7 @@ public class GameScreen : GenericWindow {
 	
 	void Update () {
 		
-		bool modalActive = modalManager.modals[(int)Modals.Message].gameObject.activeSelf; 
+		bool modalActive = screenManager.messageActive; 
 
 		// Generate more tiles
 		
@@ -928,7 +928,7 @@ public class GameScreen : GenericWindow {
 		
 		messageWindow.Open (textManager.GetText(defaultMessage), 0.5f, 2f); 
 		
-		soundManager.PlayClip(SoundClips.Monster, default(Vector3), false); 
+		soundManager.PlayClip((int)Sounds.StartFight); 
 		
 		
 		statsWindow.Open(); 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using braterel.managers;
 using UnityEngine.EventSystems;
 
 public class GenericModalWindow : GenericWindow {    

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-using braterel.managers;
-using braterel.extensions;
 
 public class HelpModal : GenericPopUp {
     public delegate void OnToggle (bool value);

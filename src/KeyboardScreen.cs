@@ -94,7 +94,7 @@ public class KeyboardScreen : GenericWindow {
 	/// </summary>
 	public void OnAccept() {
 		
-		screenManager.Open((int) Screens.Home); 
+		screenManager.Open((int) Screens.Game); 
 		
 		// If empty name selected a default name
 		
@@ -113,7 +113,7 @@ public class KeyboardScreen : GenericWindow {
 		
 		// Go back to main menu
 		
-		screenManager.Open((int) Screens.Mainmenu); 
+		screenManager.Open((int) Screens.Start); 
 		
 	}
 	

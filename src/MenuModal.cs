@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using braterel.extensions;
-using braterel.managers;
 using System;
 
 public class MenuModal : GenericModalWindow {

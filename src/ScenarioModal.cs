@@ -102,7 +102,7 @@ public class ScenarioModal : GenericModalWindow
 	public void Back()
 	{
 		gameManager.activeScenario = null;
-		screenManager.Open(screenManager.startScreen);
+		screenManager.Open((int)Screens.Start);
 		Close();
 	}
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Boomlagoon.JSON;
-using braterel.extensions;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using braterel.managers;
 
 /// <summary>
 /// Shows exactly one screen at a time out of screens, indexed by ScreenID values.

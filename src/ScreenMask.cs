@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using braterel.managers;
-using braterel.extensions;
 
 public class ScreenMask : MonoBehaviour {
 

@@ -29,7 +29,7 @@ base.Open();
 public void NewGame()
 {
 gameManager.activeScenario = null;
-screenManager.Open(screenManager.scenarioScreen);
+screenManager.Open((int)Screens.Keyboard);
 soundManager.PlayClip(8);
 }
 
@@ -38,7 +38,7 @@ public void ContinueGame()
 // Game stats are reset before the saved state is loaded.
 statsManager.ResetGameStats();
 gameManager.LoadGameState(GamePlayerPrefKeys.SavedGame.ToString());
-screenManager.Open(screenManager.mapScreen);
+screenManager.Open((int)Screens.Game);
 soundManager.PlayClip(8);
 }
 }

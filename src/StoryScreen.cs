@@ -35,10 +35,10 @@ switch (oldState)
 {
 case State.Lose:
 case State.Win:
-screenManager.Open(screenManager.scoreBoard);
+screenManager.Open((int)Screens.HighScores);
 break;
 default:
-screenManager.Open(screenManager.startScreen);
+screenManager.Open((int)Screens.Start);
 break;
 }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using braterel.managers;
 
 /// <summary>
 /// Registered in Awake so others can reach it through SingletonUtil.
