@@ -1,3 +1,10 @@
+public enum BattleAction
+{
+  Attack,
+  Steal,
+  Block,
+}
+
 public enum Effects
 {
   None,

@@ -220,6 +220,10 @@ public class GameScreen : GenericWindow {
 		
 		CreateSelection();
 		
+		// Pressing the start tile digs it open; this is ignored while help is showing, and must come
+		// before the day message, which pauses input while it shows.
+		ButtonPress(scenario.map.startTile.id); 
+		
 		// Show first day message or next day message
 		if(screenManager.helpActive == true) {
 			
@@ -229,7 +233,7 @@ public class GameScreen : GenericWindow {
 			
 			ShowDaysLeftMessage(); 
 			
-			// Without help the start tile is selected here; with help active ButtonPress below
+			// Without help the start tile is selected here; with help active ButtonPress above
 			// returns early and leaves the selection unset.
 			currentSelectedID = scenario.map.startTile.id; 
 			
@@ -238,8 +242,6 @@ public class GameScreen : GenericWindow {
 		if(!platformUtil.GetPlatformDefinition().hasTouch) {
 			menuButton.SetActive (platformUtil.GetPlatformDefinition().hasTouch); 
 		}
-		// Pressing the start tile digs it open; this is ignored while help is showing.
-		ButtonPress(scenario.map.startTile.id); 
 
 
 	}

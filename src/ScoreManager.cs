@@ -14,6 +14,10 @@ using UnityEngine.Events;
 /// </summary>
 public class ScoreManager : MonoBehaviour {
 	public List <Score> scores = new List<Score>();
+
+	void Awake () {
+		SingletonUtil.RegisterSingleton<ScoreManager>(this);
+	}
 	
     public int AddScore(Score score)
     {
