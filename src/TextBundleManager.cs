@@ -86,7 +86,8 @@ public void Unload(TextBundle bundle)
 {
 foreach (TextReference item in bundle.collection)
 {
-collection.Remove(item);
+// Load copies the bundle's entries, so they are found again by key.
+collection.Remove(GetReference(item.key));
 }
 }
 
