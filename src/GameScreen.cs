@@ -196,9 +196,12 @@ public class GameScreen : GenericWindow {
 	// Start playing the selected scenario on the generated map
 	private void OnPlayScenario() {
 		
-		statsManager.ResetGameStats(); 
+		// A continued game (days already counted) keeps the stats it loaded.
+		if(gameManager.player.days == 0) {
+			statsManager.ResetGameStats(); 
 		
-		statsManager.UpdateStatValue("Scenario" + gameManager.activeScenario.id, 1f); 
+			statsManager.UpdateStatValue("Scenario" + gameManager.activeScenario.id, 1f); 
+		}
 		
 
 		// Must run before the state changes below, because it only unsubscribes while the state is
