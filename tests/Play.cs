@@ -12,6 +12,7 @@ public class Play
 	public readonly Host host;
 	public string shown;
 
+	/// <summary>A new run of the program; keepPrefs keeps what the last run saved.</summary>
 	public Play(int seed = 1, bool keepPrefs = false)
 	{
 		if (!keepPrefs) PlayerPrefs.UseFile(null);
@@ -24,6 +25,15 @@ public class Play
 
 	public GameManager game { get { return host.gameManager; } }
 	public Map map { get { return game.activeScenario.map; } }
+	public Actor player { get { return game.player; } }
+	public BattleWindow battle { get { return (BattleWindow)game.screenManager.modalManager.modals[(int)Modals.Battle]; } }
+	public string[] buttons { get { return Line("buttons").Split(' '); } }
+
+	/// <summary>What the named text shows, or null when it shows nothing.</summary>
+	public string Line(string name)
+	{
+		return shown.Split('\n').Where(l => l.StartsWith(name + ": ")).Select(l => l.Substring(name.Length + 2)).FirstOrDefault();
+	}
 
 	/// <summary>Runs the commands, one a line, and keeps what the last one showed.</summary>
 	public Play Do(string commands)
@@ -32,12 +42,31 @@ public class Play
 		return this;
 	}
 
-	public string Tile(Tile tile) { return "click Tile(" + (int)tile.position.x + "," + -(int)tile.position.y + ")"; }
+	public Play Click(Tile tile) { return Do("click Tile(" + (int)tile.position.x + "," + -(int)tile.position.y + ")"); }
 
-	/// <summary>A new hero named BOB on the Easy island, tips off, ready to dig.</summary>
-	public Play StartEasy()
+	public Tile First(Func<Tile, bool> which) { return map.tiles.First(which); }
+
+	/// <summary>A new hero named BOB on the scenario picked with NextScenario, tips off, the castle dug.</summary>
+	public Play Begin(int scenario = 0, bool tips = false)
 	{
-		PlayerPrefs.SetInt("Tips", 1);
-		return Do("click Start\nclick B\nclick O\nclick B\nclick Accept\nwait 2\nclick Play\nwait 3");
+		PlayerPrefs.SetInt("Tips", tips ? 0 : 1);
+		Do("click Start\nclick B\nclick O\nclick B\nclick Accept\nwait 2");
+		for (int i = 0; i < scenario; i++) Do("click NextScenario\nwait 2");
+		return Do("click Play\nwait 6");
+	}
+
+	/// <summary>Waits for the marker to reach the icon, then presses Submit; an icon in the last slot,
+	/// which never hits, is moved first by a deliberate miss.</summary>
+	public Play Hit(int icon = 0)
+	{
+		for (int frame = 0; frame < 3000; frame++) {
+			int slot = battle.battleIcons[icon].lastLocation;
+			if (battle.active && !battle.paused && (slot == 6 || Mathf.CeilToInt(7 * battle.sliderManager.currentValue) == slot)) {
+				Do("press Submit");
+				if (slot != 6) return this;
+			}
+			Do("wait 0.03");
+		}
+		throw new Exception("the battle never let the hero hit");
 	}
 }
