@@ -244,14 +244,15 @@ public class GameJobs
 	{
 		var p = new Play().Begin();
 		var message = SingletonUtil.GetSingleton<MessageWindow>();
-		message.Open("one two three four five six", 0, 4);
-		p.Do("wait 0.2");
-		Assert.True(p.Line("Message").Length < 27);
+		string text = string.Concat(Enumerable.Repeat("one two three four five six ", 4));
+		message.Open(text, 0, 4);
+		p.Do("wait 0.2\npress Submit");
+		Assert.True(p.Line("Message").Length < 20);
 		p.Do("wait 1\npress Submit");
-		Assert.Equal("ONE TWO THREE FOUR FIVE SIX", p.Line("Message"));
-		message.Open("seven eight nine ten eleven", 0, 4);
+		Assert.Equal(text.ToUpper(), p.Line("Message"));
+		message.Open(text, 0, 4);
 		p.Do("wait 1.1\nclick MessageWindow");
-		Assert.Equal("SEVEN EIGHT NINE TEN ELEVEN", p.Line("Message"));
+		Assert.Equal(text.ToUpper(), p.Line("Message"));
 	}
 
 	[Fact]
