@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		bool _activeSelf = true;
 
-		public GameObject() : this("New Game Object") { }
-
 		/// <summary>A RectTransform among the types replaces the Transform, as for UI objects.</summary>
 		public GameObject(string name, params Type[] componentTypes)
 		{
@@ -80,13 +78,11 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 	}
 
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -156,6 +152,5 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition;
-		public Vector2 sizeDelta;
 	}
 }

@@ -2,7 +2,6 @@
 // them; nothing is drawn. Sound is a device: sources play nothing but record each sound started.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -53,8 +52,8 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Rect textureRect { get { return rect; } }
-		public float pixelsPerUnit { get; private set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
+		float pixelsPerUnit;
+		public Bounds bounds { get { return new Bounds { size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0) }; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
@@ -71,10 +70,9 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		Dictionary<string, int> integers = new Dictionary<string, int>();
 
-		public void SetInteger(string name, int value) { integers[name] = value; }
-		public int GetInteger(string name) { return integers.TryGetValue(name, out int value) ? value : 0; }
+		/// <summary>Nothing is animated here.</summary>
+		public void SetInteger(string name, int value) { }
 	}
 
 	public class AudioClip : Object
@@ -92,7 +90,6 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public bool loop, mute;
-		public float volume = 1f;
 		public bool isPlaying { get; private set; }
 
 		public void Play()

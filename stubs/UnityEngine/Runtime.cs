@@ -18,9 +18,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		Return,
 		Escape,
-		Space,
 		Menu,
 	}
 
@@ -67,12 +65,10 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 
 		public static void DeleteKey(string key)
@@ -100,8 +96,6 @@ namespace UnityEngine
 		public static bool quiet;
 
 		public static void Log(object message) { Write(message); }
-		public static void LogWarning(object message) { Write(message); }
-		public static void LogError(object message) { Write(message); }
 
 		public static void LogException(Exception exception)
 		{
