@@ -128,9 +128,7 @@ public class GameJobs
 	[Fact]
 	public void GameOverScoresAWinAndOffersRetryAfterALoss()
 	{
-		var p = new Play().Begin();
-		p.player.level = p.map.Mines;
-		p.Click(p.First(t => t.isMonster)).Do("wait 3").Hit().Do("wait 3").Hit().Do("wait 6");
+		var p = new Play().Win();
 		Assert.Equal(State.Win, p.game.state);
 		Assert.Equal("New high score #01", p.Line("ScoreLabel"));
 		Assert.Equal("High scores", p.Line("ActionLabel"));
@@ -139,9 +137,7 @@ public class GameJobs
 		p.Do("click NewGame");
 		Assert.Equal("Dungeon Isle", p.Line("GameTitle"));
 
-		p = new Play().Begin(1);
-		p.player.health = 1;
-		p.Click(p.First(t => t.isMonster)).Do("wait 12");
+		p = new Play().Lose();
 		Assert.Equal(State.Lose, p.game.state);
 		Assert.Equal("Retry", p.Line("ActionLabel"));
 		Assert.False(PlayerPrefs.HasKey("SavedGame"));
@@ -155,9 +151,7 @@ public class GameJobs
 	[Fact]
 	public void HighScoresListLightAndReset()
 	{
-		var p = new Play().Begin();
-		p.player.level = p.map.Mines;
-		p.Click(p.First(t => t.isMonster)).Do("wait 3").Hit().Do("wait 3").Hit().Do("wait 6\nclick ActionButton");
+		var p = new Play().Win().Do("click ActionButton");
 		Assert.Equal(("01", "BOB"), (p.Line("Rank1"), p.Line("Name1")));
 		var scores = (HighScoreScreen)p.game.screenManager.screens[(int)Screens.HighScores];
 		Assert.Equal(Color.white, scores.scoreGroups[0].rankLabel.color);
@@ -176,9 +170,7 @@ public class GameJobs
 		Assert.StartsWith("Monsters have taken", p.Line("StoryText"));
 		p.Do("click StoryContinue");
 		Assert.Equal("Dungeon Isle", p.Line("GameTitle"));
-		p = new Play().Begin(1);
-		p.player.health = 1;
-		p.Click(p.First(t => t.isMonster)).Do("wait 12\nclick GameOverStory\nwait 10");
+		p = new Play().Lose().Do("click GameOverStory\nwait 10");
 		Assert.Contains("fallen", p.Line("StoryText"));
 		p.Do("click StoryContinue");
 		Assert.Contains("ResetScores", p.buttons);

@@ -55,6 +55,22 @@ public class Play
 		return Do("click Play\nwait 6");
 	}
 
+	/// <summary>BOB slays the Easy island's boss and wins.</summary>
+	public Play Win()
+	{
+		Begin();
+		player.level = map.Mines;
+		return Click(First(t => t.isMonster)).Do("wait 3").Hit().Do("wait 3").Hit().Do("wait 6");
+	}
+
+	/// <summary>BOB, at 1 health, falls to a Medium island's monster.</summary>
+	public Play Lose()
+	{
+		Begin(1);
+		player.health = 1;
+		return Click(First(t => t.isMonster)).Do("wait 12");
+	}
+
 	/// <summary>Waits for the marker to reach the icon, then presses Submit; an icon in the last slot,
 	/// which never hits, is moved first by a deliberate miss.</summary>
 	public Play Hit(int icon = 0)
