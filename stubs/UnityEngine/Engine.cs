@@ -185,7 +185,6 @@ namespace UnityEngine
 		internal static Object Clone(Object original)
 		{
 			if (original is GameObject go) return CloneTree(go);
-			if (original is Component c) return CloneTree(c.gameObject).GetComponent(c.GetType());
 			Object copy = (Object)Activator.CreateInstance(original.GetType());
 			CopyFields(original, copy, o => o);
 			copy.name = original.name;
