@@ -236,11 +236,10 @@ public class GameScreen : GenericWindow {
 			
 			ShowDaysLeftMessage(); 
 			
-			// Without help the start tile is selected here; with help active ButtonPress above
-			// returns early and leaves the selection unset.
-			currentSelectedID = scenario.map.startTile.id; 
-			
 		}
+		
+		// Selected in both cases, since with help active ButtonPress above returns early.
+		currentSelectedID = scenario.map.startTile.id; 
 
 		if(!platformUtil.GetPlatformDefinition().hasTouch) {
 			menuButton.SetActive (platformUtil.GetPlatformDefinition().hasTouch); 
@@ -753,6 +752,7 @@ public class GameScreen : GenericWindow {
 		
 		if(options.Length == 0) {
 		messageWindow.Open (textManager.GetText("FindTownNoUpgradeMessage"), 0.5f, 2f); 
+			gameManager.state = State.Game; 
 		} else {
 			messageWindow.Open (textManager.GetText("FindTownMessage"), 0.5f, 2f); 
 			
@@ -876,12 +876,14 @@ public class GameScreen : GenericWindow {
 		messageWindow.Open (textManager.GetText("ExitTownMessage", toekns), 0.5f, 2f);
 		statsWindow.Open(0f, 2f); 
 		gameManager.state = State.Game; 
+		SaveGameState(); 
 	}
 	
 	void OnTownCancle() {
 		ClearChoiceCallbacks(); 
 		// continue on with game
 		statsWindow.Open(0f, 2f);
+		gameManager.state = State.Game; 
 		
 	}
 

@@ -97,10 +97,17 @@ public class GameJobs
 		p.Do("click ChoiceOK");
 		Assert.Equal((2, 2), (p.player.health, p.player.magic));
 		Assert.Equal(State.Game, p.game.state);
+		Assert.Contains("\"magic\":2", PlayerPrefs.GetString("SavedGame"));
+		p = new Play().Begin();
+		p.player.magic = 0;
+		p.Click(p.First(t => t.isTown)).Do("wait 3\nclick ChoiceCancel\nkey Escape");
+		Assert.Contains("Resume", p.buttons);
 		p = new Play().Begin();
 		p.Click(p.First(t => t.isTown)).Do("wait 2");
 		Assert.Contains("ALREADY RESTED", p.Line("Message"));
 		Assert.Null(p.Line("ChoiceTitle"));
+		p.Do("wait 4\nkey Escape");
+		Assert.Contains("Resume", p.buttons);
 	}
 
 	[Fact]
@@ -229,6 +236,13 @@ public class GameJobs
 		p.Do("click HideTips\nclick Accept\nwait 3");
 		Assert.Null(p.Line("HelpText"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Tips"));
+		p = new Play();
+		PlayerPrefs.SetInt("Tips", 0);
+		p.Do("click Start\nclick CloseHelp\nclick Accept\nwait 3\nclick Play\nwait 3");
+		Assert.StartsWith("Dig", p.Line("HelpText"));
+		p.Do("click CloseHelp\npress Submit\nwait 1");
+		Assert.True(p.map.startTile.visited);
+		Assert.Empty(Debug.exceptions);
 	}
 
 	[Fact]
