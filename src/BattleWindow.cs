@@ -204,8 +204,8 @@ public class BattleWindow : GenericModalWindow {
 			int currentIndex = GetCurrentPosition ();
 			BattleIcon currentIcon = null;
 
-			// The last slot is never read here, so a press there always counts as a miss.
-			if (currentIndex < positions.Length - 1) {
+			// A marker past the last slot reads no icon, so a press there counts as a miss.
+			if (currentIndex < positions.Length) {
 				currentIcon = positions [currentIndex];
 			}
 			if (currentIcon != null) {

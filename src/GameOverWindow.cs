@@ -22,8 +22,6 @@ public class GameOverWindow : GenericWindow {
 	public override void Open () {
 		base.Open ();
 		
-		statsManager.ArchiveGameStats ();
-		
 		// Setup output text
 		Stats[] left = { Stats.Gold, Stats.TownsVisited, Stats.Kills };
 		UpdateStatText (left, statsLabel1, statsValue1);
@@ -34,11 +32,12 @@ public class GameOverWindow : GenericWindow {
 		State type = gameManager.state;
 		Score score = gameManager.lastScore;
 		// A score already stored means the screen is being shown again, so the score is neither
-		// rebuilt nor re-added to the table.
+		// rebuilt nor re-added to the table, and the game's stats are not archived again.
 		bool newScore = score == null;
 
 		// If its a new score, create it here
 		if (newScore) {
+			statsManager.ArchiveGameStats ();
 			score = new Score();
 			score.templateID = gameManager.player.templateID;
 			score.kills = (int)statsManager.GetStatValue (Stats.Kills.ToString());

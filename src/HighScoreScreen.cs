@@ -158,11 +158,18 @@ public class HighScoreScreen : GenericWindow {
 		
 		choiceModal.optionLabels= optionLabels; 
 
-		// The handler is added on every reset press and never removed here.
+		// Removed again once the choice is made or cancelled, as the choice window is shared.
 		choiceModal.OnSelectCallback += OnChoiceSelect;
+		choiceModal.OnCancelCallback += ClearChoiceCallbacks;
+	}
+	
+	void ClearChoiceCallbacks() {
+		choiceModal.OnSelectCallback -= OnChoiceSelect;
+		choiceModal.OnCancelCallback -= ClearChoiceCallbacks;
 	}
 	
 	private void OnChoiceSelect(int id) {
+		ClearChoiceCallbacks();
 		
 		if(id == (int)ResetChoices.Clear) {
 			scoreManager.Clear();

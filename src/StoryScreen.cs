@@ -35,7 +35,7 @@ switch (oldState)
 {
 case State.Lose:
 case State.Win:
-screenManager.Open((int)Screens.HighScores);
+gameManager.DisplayHighScores();
 break;
 default:
 screenManager.Open((int)Screens.Start);

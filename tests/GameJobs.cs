@@ -123,7 +123,10 @@ public class GameJobs
 		Assert.True(p.battle.active);
 		p.Do("wait " + p.battle.monster.attackDelay);
 		Assert.StartsWith("SKELETON", p.Line("Message"));
-		p.Hit();
+		Assert.Equal(6, p.battle.battleIcons[1].lastLocation);
+		p.Hit(1);
+		Assert.Contains("sound: Block", p.shown);
+		p.Do("wait 3").Hit();
 		Assert.Equal("1", p.Line("HitText"));
 		Assert.Contains("sound: HitHurt", p.shown);
 		p.Do("wait 3").Hit().Do("wait 5");
@@ -140,6 +143,8 @@ public class GameJobs
 		Assert.Equal("New high score #01", p.Line("ScoreLabel"));
 		Assert.Equal("High scores", p.Line("ActionLabel"));
 		Assert.Contains("\"name\": \"BOB\"", PlayerPrefs.GetString("HighScoresEasyTitle"));
+		Assert.Contains("\"EasyWins\":1", PlayerPrefs.GetString("TotalStats"));
+		p.Do("click ActionButton\nclick ScoresBack");
 		Assert.Contains("\"EasyWins\":1", PlayerPrefs.GetString("TotalStats"));
 		p.Do("click NewGame");
 		Assert.Equal("Dungeon Isle", p.Line("GameTitle"));
@@ -168,6 +173,12 @@ public class GameJobs
 		Assert.Equal("{}", PlayerPrefs.GetString("HighScoresEasyTitle"));
 		p.Do("click ScoresBack");
 		Assert.Equal("Final score", p.Line("ScoreLabel"));
+		p = new Play().Win().Do("click ActionButton\nclick ResetScores\nclick ChoiceCancel\nclick ScoresBack\nclick NewGame").Begin();
+		p.player.magic = 0;
+		p.player.health = 2;
+		p.Click(p.First(t => t.isTown)).Do("wait 3\nclick Option1\nclick ChoiceOK");
+		Assert.Equal(2, p.player.magic);
+		Assert.Contains("\"name\": \"BOB\"", PlayerPrefs.GetString("HighScoresEasyTitle"));
 	}
 
 	[Fact]
@@ -179,8 +190,8 @@ public class GameJobs
 		Assert.Equal("Dungeon Isle", p.Line("GameTitle"));
 		p = new Play().Lose().Do("click GameOverStory\nwait 10");
 		Assert.Contains("fallen", p.Line("StoryText"));
-		p.Do("click StoryContinue");
-		Assert.Contains("ResetScores", p.buttons);
+		p = new Play().Win().Do("click GameOverStory\nwait 5\nclick StoryContinue");
+		Assert.Equal(("BOB", "High scores Easy: Mossy Isle"), (p.Line("Name1"), p.Line("HighScoreTitle")));
 	}
 
 	[Fact]

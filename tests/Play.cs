@@ -71,16 +71,11 @@ public class Play
 		return Click(First(t => t.isMonster)).Do("wait 12");
 	}
 
-	/// <summary>Waits for the marker to reach the icon, then presses Submit; an icon in the last slot,
-	/// which never hits, is moved first by a deliberate miss.</summary>
+	/// <summary>Waits for the marker to reach the icon, then presses Submit.</summary>
 	public Play Hit(int icon = 0)
 	{
 		for (int frame = 0; frame < 3000; frame++) {
-			int slot = battle.battleIcons[icon].lastLocation;
-			if (battle.active && !battle.paused && (slot == 6 || Mathf.CeilToInt(7 * battle.sliderManager.currentValue) == slot)) {
-				Do("press Submit");
-				if (slot != 6) return this;
-			}
+			if (battle.active && !battle.paused && Mathf.CeilToInt(7 * battle.sliderManager.currentValue) == battle.battleIcons[icon].lastLocation) return Do("press Submit");
 			Do("wait 0.03");
 		}
 		throw new Exception("the battle never let the hero hit");
