@@ -53,6 +53,7 @@ public class GenericPopUp : GenericWindow {
 		if (delay > 0) {
 			Display(false);
 			openDelay = delay;
+			this.delay = 0;
 			active = true;
 			opening = true;
 		} else {

@@ -14,9 +14,9 @@ public class Texture2DUtility : MonoBehaviour
     {
         Texture2D croppedTexture = sprite.texture;
 
-        // Cropping happens only when the sprite is narrower than its sheet. Otherwise the sheet's
+        // Cropping happens only when the sprite's size differs from its sheet's. Otherwise the sheet's
         // own texture is returned, not a copy, so changing the result changes the shared sheet.
-        if (sprite.rect.width != sprite.texture.width) {
+        if (sprite.rect.width != sprite.texture.width || sprite.rect.height != sprite.texture.height) {
             Texture2D newText = new Texture2D ((int)sprite.rect.width, (int)sprite.rect.height);
             Color[] newColors = sprite.texture.GetPixels ((int)sprite.textureRect.x, 
                 (int)sprite.textureRect.y,

@@ -270,6 +270,9 @@ public class GameJobs
 		message.Open(text, 0, 4);
 		p.Do("wait 1.1\nclick MessageWindow");
 		Assert.Equal(text.ToUpper(), p.Line("Message"));
+		message.Open(text, 0.5f, 4);
+		p.Do("wait 0.2\nclick MessageWindow\nwait 0.4");
+		Assert.True(p.Line("Message").Length < 20);
 	}
 
 	[Fact]

@@ -46,6 +46,8 @@ public class OtherParts
 		Texture2D crop = Texture2DUtility.TextureFromSprite(sprite);
 		Assert.Equal((4, 4), (crop.width, crop.height));
 		for (int x = 0; x < 4; x++) for (int y = 0; y < 4; y++) Assert.Equal(sheet.GetPixel(x + 2, y + 1), crop.GetPixel(x, y));
+		Texture2D row = Texture2DUtility.TextureFromSprite(Sprite.Create(sheet, new Rect(0, 2, 6, 2), Vector2.zero, 1));
+		Assert.Equal((6, 2, sheet.GetPixel(1, 3)), (row.width, row.height, row.GetPixel(1, 1)));
 		Texture2D half = Texture2DUtility.TextureFromSprite(sprite, 0.5f);
 		Assert.Equal((2, 2), (half.width, half.height));
 		Color mean = half.GetPixel(1, 1);
