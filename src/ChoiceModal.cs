@@ -111,9 +111,11 @@ public class ChoiceModal : GenericModalWindow {
         }
 
         set {            
-            // This assumes some toggle is already active; with none, FirstOrDefault returns null.
+            // Freshly built options are all off, so there may be no active toggle to turn off.
             var toggle = optionGroup.ActiveToggles().FirstOrDefault();
-            toggle.isOn = false;
+            if (toggle != null) {
+                toggle.isOn = false;
+            }
             toggle = optionGroup.gameObject.transform.GetChild(value).GetComponent<Toggle>();
             toggle.isOn = true;
         }

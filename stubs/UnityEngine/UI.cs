@@ -119,10 +119,10 @@ namespace UnityEngine.UI
 		public bool isOn {
 			get { return m_IsOn; }
 			set {
-				if (m_Group != null && gameObject.activeInHierarchy && !m_Group.allowSwitchOff && !value && !m_Group.AnyTogglesOn(this)) {
-					value = true;
-				}
 				if (m_IsOn == value) return;
+				if (m_Group != null && gameObject.activeInHierarchy && !m_Group.allowSwitchOff && !value && !m_Group.AnyTogglesOn(this)) {
+					return;
+				}
 				m_IsOn = value;
 				if (value) m_Group?.NotifyToggleOn(this);
 				onValueChanged.Invoke(value);
