@@ -8,6 +8,7 @@ public class GenericModalWindow : GenericWindow {
     /// The currently selected UI object is stored so Close can put input focus back on it.
     /// </summary>
     public override void Open () {
+        lastModal = null;
         if (modalManager.visible) {
             lastModal = modalManager.currentModal;
         }

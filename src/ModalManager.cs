@@ -80,7 +80,7 @@ public class ModalManager  : MonoBehaviour {
     }
     public virtual void CloseCurrentModal(bool hideMask = true) {
         if (currentModal != null) {
-            CloseModal(currentModal);
+            currentModal.Close();
         }
     }
     public virtual void ShowScreenMask(bool value) {

@@ -48,7 +48,7 @@ public class ShakeManager : MonoBehaviour {
                     ((RectTransform)rt).anchoredPosition = newPos;
                 }
                 else {
-                    rt.localPosition = newPos;
+                    rt.localPosition = new Vector3(newPos.x, newPos.y, pos.z);
                 }
             }
             
