@@ -265,7 +265,6 @@ public class BattleWindow : GenericModalWindow {
 		} else {
 			OnMonsterAttack ();
 			ResetAttackDelay ();
-			statsManager.UpdateStatValue (Stats.HitsTaken.ToString (), 1);
 		}
 	}
 

@@ -176,8 +176,8 @@ public class HighScoreScreen : GenericWindow {
 			
 			scoreManager.Save(lastFileName, (int) Streamables.All); 
 			
-			// lastFileName already holds the prefix, so this loads a name with the prefix twice.
-			LoadScores(lastFileName);
+			// LoadScores adds the prefix that lastFileName already holds, so it is taken off first.
+			LoadScores(lastFileName.Substring(GamePlayerPrefKeys.HighScores.ToString().Length));
 		}
 		
 	}

@@ -87,7 +87,11 @@ public class ScenarioModal : GenericModalWindow
 		gameManager.state = State.ScenarioPicker;
 		base.Open();
 		currentScenarioID = PlayerPrefs.GetInt(GamePlayerPrefKeys.LastSelectedScenario.ToString(), 0);
-		UpdateDisplay();
+		// The setter redraws only a changed id, and that first display clears firstRun.
+		if (firstRun)
+		{
+			StartCoroutine(UpdateDisplay());
+		}
 	}
 
 	public void OnScenarioSelected()

@@ -55,10 +55,8 @@ public class Score  {
         sb.Append("\"attacks\": " + attacks + ",");
         sb.Append("\"specials\": " + specials + ",");
         sb.Append("\"misses\": " + misses + ",");
-        // Name and timestamp are written without escaping, so a quote in a name would break the
-        // JSON.
         sb.Append("\"timeStamp\": \"" + timeStamp + "\",");
-        sb.Append("\"name\": \"" + name + "\"");
+        sb.Append("\"name\": " + System.Text.Json.JsonSerializer.Serialize(name));
         sb.Append("}");
         return sb.ToString();
     }
