@@ -248,9 +248,8 @@ public class BattleWindow : GenericModalWindow {
 		}
 		OnAction (gameManager.battleActions [(int)action], player, monster);
 		
-		// This relies on action value 0 being the attack; every other action is counted as a
-		// special.
-		string statName = (int)action == 0 ? Stats.Attacks.ToString () : Stats.Specials.ToString ();
+		// Every action other than the attack is counted as a special.
+		string statName = action == BattleAction.Attack ? Stats.Attacks.ToString () : Stats.Specials.ToString ();
 		statsManager.UpdateStatValue (statName, 1);
 	}
 

@@ -80,7 +80,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public void Reset () {
-        screenManager.Open(0);
+        screenManager.Open((int)Screens.Start);
         lastScore = null;
         textManager.Reset();
     }
@@ -92,7 +92,7 @@ public class GameManager : MonoBehaviour {
     
     public void StartGame () {
         state = State.Game;
-        screenManager.Open(1);
+        screenManager.Open((int)Screens.Game);
     }
 
     [HideInInspector]
@@ -116,9 +116,9 @@ public class GameManager : MonoBehaviour {
         // Escape closes the menu only when the menu itself is the top modal, and opens it only
         // when no modal is showing, so another pop-up is never covered by the menu.
         if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu)) {
-            bool isOpen = modalManager.modals[1].gameObject.activeSelf;
+            bool isOpen = modalManager.modals[(int)Modals.Menu].gameObject.activeSelf;
             if (isOpen) {
-                if (modalManager.currentModal == modalManager.modals[1]) {
+                if (modalManager.currentModal == modalManager.modals[(int)Modals.Menu]) {
                     CloseMenu();
                 }
             } else if (modalManager.currentModal == null) {
@@ -131,13 +131,13 @@ public class GameManager : MonoBehaviour {
         switch (state) {
             case State.Start:
             case State.Game:
-                modalManager.OpenModal(1);
+                modalManager.OpenModal((int)Modals.Menu);
                 break;
         }
     }
 
     public void CloseMenu () {
-        modalManager.CloseModal(1);
+        modalManager.CloseModal((int)Modals.Menu);
     }
 
     /// <summary>
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour {
         
         activeScenario.Reset();
         state = State.Game;
-        screenManager.Open(1);
+        screenManager.Open((int)Screens.Game);
 
         ResetPlayer();
         

@@ -158,9 +158,9 @@ public class GameScreen : GenericWindow {
 			
 			gameManager.state = State.ScenarioPicker; 
 			
-			// Index 3 of modalManager.modals is taken to be the ScenarioModal; the cast gives null
-			// if another modal sits there.
-			ScenarioModal scenarioModal = modalManager.modals[3] as ScenarioModal; 
+			// The Scenario slot of modalManager.modals is taken to be the ScenarioModal; the cast gives
+			// null if another modal sits there.
+			ScenarioModal scenarioModal = modalManager.modals[(int)Modals.Scenario] as ScenarioModal; 
 			
 			scenarioModal.ChangeScenarioCallback += UpdateScenario; 	
 			scenarioModal.ScenarioSelecetdCallback += OnSelectScenario; 
@@ -254,7 +254,7 @@ public class GameScreen : GenericWindow {
 	private void ClearScenarioCallback() {
 		
 	
-		ScenarioModal scenariomodal = modalManager.modals[3] as ScenarioModal; 
+		ScenarioModal scenariomodal = modalManager.modals[(int)Modals.Scenario] as ScenarioModal; 
 		
 		if(gameManager.state == State.ScenarioPicker) {
 			scenariomodal.ChangeScenarioCallback -= UpdateScenario; 
@@ -641,7 +641,7 @@ public class GameScreen : GenericWindow {
 						OnPlayScenario(); 
 					} else {
 			
-						ScenarioModal scenarioModal =  (modalManager.modals[3] as ScenarioModal); 
+						ScenarioModal scenarioModal =  (modalManager.modals[(int)Modals.Scenario] as ScenarioModal); 
 						
 						if(mapFirstRun == true) { 
 							

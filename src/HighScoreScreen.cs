@@ -110,17 +110,17 @@ public class HighScoreScreen : GenericWindow {
 		
 		// Decied what previous stae/screen shoudl be 
 		
-		int screenID = 0;
+		int screenID = (int)Screens.Start;
 		
-		// Other states go back to screen 0.
+		// Other states go back to the start screen.
 		switch(gameManager.state) {
 		
 			
 		case State.ScenarioPicker:
-			screenID = 1;
+			screenID = (int)Screens.Game;
 			break; 
 		case State.Win: 
-			screenID = 2; 
+			screenID = (int)Screens.GameOver; 
 			break;
 		
 		} 

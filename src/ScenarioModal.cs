@@ -96,7 +96,7 @@ public class ScenarioModal : GenericModalWindow
 
 	public void OnScenarioSelected()
 	{
-		soundManager.PlayClip(8);
+		soundManager.PlayClip((int)Sounds.Select);
 		if (this.ScenarioSelecetdCallback != null)
 		{
 			this.ScenarioSelecetdCallback();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows exactly one screen at a time out of screens, indexed by ScreenID values.
+/// Shows exactly one screen at a time out of screens, indexed by Screens values.
 /// </summary>
 public class ScreenManager : MonoBehaviour {
     public GenericWindow[] screens;

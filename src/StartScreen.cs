@@ -30,7 +30,7 @@ public void NewGame()
 {
 gameManager.activeScenario = null;
 screenManager.Open((int)Screens.Keyboard);
-soundManager.PlayClip(8);
+soundManager.PlayClip((int)Sounds.Select);
 }
 
 public void ContinueGame()
@@ -39,6 +39,6 @@ public void ContinueGame()
 statsManager.ResetGameStats();
 gameManager.LoadGameState(GamePlayerPrefKeys.SavedGame.ToString());
 screenManager.Open((int)Screens.Game);
-soundManager.PlayClip(8);
+soundManager.PlayClip((int)Sounds.Select);
 }
 }
