@@ -96,9 +96,9 @@ public class BattleWindow : GenericModalWindow {
 		helpModal.HelpToggleCallback += ToggleHelp;
 
 		active = false;
-		// Help text is shown instead of a timed start only before the first kill and only if help
-		// is not already open.
-		if (statsManager.GetStatValue (Stats.Kills.ToString ()) == 0 && !helpModal.helpOn) {
+		// Help text is shown instead of a timed start only before the first kill and only if tips
+		// are not hidden.
+		if (statsManager.GetStatValue (Stats.Kills.ToString ()) == 0 && !helpModal.tipsHidden) {
 			Dictionary<string, string> tokens = new Dictionary<string, string> ();
 			tokens.Add ("${monsterAttack}", monsterAttack ? textManager.GetText ("MonsterAttackHelpMessage") : string.Empty);
 			tokens.Add ("${missPenatlty}", missPenatlty ? textManager.GetText ("MissPenatltyHelpMessage") : string.Empty);
@@ -284,10 +284,10 @@ public class BattleWindow : GenericModalWindow {
 		monster.delay = 0;
 	}
 
-	private void OnAction (GenericBattleAction action, Actor target1, Actor target2) 	{
+	private void OnAction (GenericBattleAction action, Actor actor, Actor target) 	{
 		// Pauses input and the monster timer until CheckBattleStatus schedules a restart.
 		paused = true;
-		int results = action.Action (target1, target2);
+		int results = action.Action (actor, target);
 		soundManager.PlayClip ((int)action.sound);
 
 		messageWindow.Open (action.ToString (), 0, cooldownTime);
@@ -298,7 +298,7 @@ public class BattleWindow : GenericModalWindow {
 			effect.ShowEffect (action.effect);
 		}
 		// Damage text appears only for the player's hits that leave the monster alive.
-		if (results > 0 && target1 == player && monster.alive) {
+		if (results > 0 && actor == player && monster.alive) {
 			hitText.Show (results.ToString (), enemyPreview.transform.position);
 		}
 		UpdateStatsDisplay();
@@ -394,8 +394,8 @@ public class BattleWindow : GenericModalWindow {
 		int maxPositions = positions.Length;
 		// Candidates run from 1 to Length-1, so slot 0 is never handed out.
 		List<int> range =  Enumerable.Range(1, maxPositions-1).ToList();
-		foreach (int var in exclude) {
-			range.Remove (var);
+		foreach (int slot in exclude) {
+			range.Remove (slot);
 		}
 		// If the exclusions empty the list, Random.Range returns 0 and indexing it throws.
 		return range[Random.Range (0, range.Count)];

@@ -175,8 +175,8 @@ public class GameManager : MonoBehaviour {
 
     public void DisplayHighScores () {
         string mode = activeScenario.title;
-        var gameOverScreen = screenManager.Open((int)Screens.HighScores ) as HighScoreScreen ;
-        gameOverScreen.LoadScores(mode);
+        var highScoreScreen = screenManager.Open((int)Screens.HighScores ) as HighScoreScreen ;
+        highScoreScreen.LoadScores(mode);
     }
 
     /// <summary>
@@ -200,10 +200,10 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void ResetPlayer()
     {
-        int town = activeScenario.totalMonsters;
-        player.healthMax = Mathf.CeilToInt(town * 1.5f);
+        int monsters = activeScenario.totalMonsters;
+        player.healthMax = Mathf.CeilToInt(monsters * 1.5f);
         player.health = player.healthMax;
-        player.magicMax = Mathf.FloorToInt(town / 2);
+        player.magicMax = Mathf.FloorToInt(monsters / 2);
         player.magic = player.magicMax;
     }
 
@@ -244,8 +244,8 @@ public class GameManager : MonoBehaviour {
         JSONObject JSONPlayer = JSONData.GetObject("player");
         // The player is rebuilt from its template first, then the saved values overwrite the
         // template's.
-        int tempID = (int)JSONPlayer.GetNumber("templateID");
-        CreatePlayer(JSONPlayer.GetString("name"), tempID );
+        int templateID = (int)JSONPlayer.GetNumber("templateID");
+        CreatePlayer(JSONPlayer.GetString("name"), templateID );
 
         player.health = (int)JSONPlayer.GetNumber("health");
         player.healthMax = (int)JSONPlayer.GetNumber("healthMax");

@@ -75,10 +75,10 @@ public class GameOverWindow : GenericWindow {
 
 			scoreManager.Load (scoreKey);
 			if (newScore) {
-				int temp = scoreManager.AddScore (score);
+				int rank = scoreManager.AddScore (score);
 				// Only the top ten get a rank label; index 0 is shown as #01.
-				if (temp < 10) {
-					scoreLabel = textManager.GetText ("RankScoreLabel") + " #" + (temp + 1).ToString("D2");
+				if (rank < 10) {
+					scoreLabel = textManager.GetText ("RankScoreLabel") + " #" + (rank + 1).ToString("D2");
 				}
 			}
 			// Saving trims the table to ten entries, even when no score was added.

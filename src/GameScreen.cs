@@ -608,11 +608,11 @@ public class GameScreen : GenericWindow {
 	
 	void Update () {
 		
-		bool modalActive = screenManager.messageActive; 
+		bool messageActive = screenManager.messageActive; 
 
 		// Generate more tiles
 		
-		if(generatingMap == true && modalActive == false) {
+		if(generatingMap == true && messageActive == false) {
 	
 			// The message modal blocks generation, so tile building waits while a message shows.
 			for(int i = 0; i < maxMapGenLoops; i++) {

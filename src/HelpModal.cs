@@ -13,7 +13,7 @@ public class HelpModal : GenericPopUp {
     /// <summary>
     /// Reads the stored Tips flag, 0 by default.
     /// </summary>
-    public bool helpOn {
+    public bool tipsHidden {
         get {
             return Convert.ToBoolean(PlayerPrefs.GetInt(GamePlayerPrefKeys.Tips.ToString(), 0));
         }

@@ -13,14 +13,14 @@ public class MenuModal : GenericModalWindow {
     /// The setter writes to PlayerPrefs each time, so the field is updated directly in Open to
     /// avoid a write just for syncing.
     /// </summary>
-    bool _tipsActive = true;
-	public bool tipsActive {
+    bool _tipsHidden = true;
+	public bool tipsHidden {
 		get {
-			return _tipsActive;
+			return _tipsHidden;
 		}
 		set {
-			_tipsActive = value;
-			PlayerPrefs.SetInt (GamePlayerPrefKeys.Tips.ToString (), Convert.ToInt16(_tipsActive));
+			_tipsHidden = value;
+			PlayerPrefs.SetInt (GamePlayerPrefKeys.Tips.ToString (), Convert.ToInt16(_tipsHidden));
 			UpdateTipsText ();
 		}
 	}
@@ -33,7 +33,7 @@ public class MenuModal : GenericModalWindow {
         statsWindow.Pause(true);
         // Quit stays hidden on the start screen, where there is no game to leave.
         quitButton.gameObject.SetActive(gameManager.state != State.Start);
-        _tipsActive = Convert.ToBoolean(PlayerPrefs.GetInt(GamePlayerPrefKeys.Tips.ToString(), 0));
+        _tipsHidden = Convert.ToBoolean(PlayerPrefs.GetInt(GamePlayerPrefKeys.Tips.ToString(), 0));
         UpdateTipsText();
     }
 
@@ -49,7 +49,7 @@ public class MenuModal : GenericModalWindow {
     }
 
     public void ToggleTips () {
-        tipsActive = !tipsActive;
+        tipsHidden = !tipsHidden;
     }
 
     void UpdateSoundText() {
@@ -61,7 +61,7 @@ public class MenuModal : GenericModalWindow {
         muteButtonText.text = textManager.ReplaceTokens(textManager.GetText(muteButtonText.name), tokens).ToString();
     }
     void UpdateTipsText() {
-        string value = (_tipsActive) ? "OnLabel" : "OffLabel";
+        string value = (_tipsHidden) ? "OnLabel" : "OffLabel";
         var tokens = new Dictionary<string, string>();
         tokens.Add("${value}", textManager.GetText(value));
         tipsButtonText.text = textManager.ReplaceTokens(textManager.GetText(tipsButtonText.name), tokens).ToString();

@@ -47,7 +47,7 @@ public class ScenarioModal : GenericModalWindow
 			{
 				value = scenarios.Length - 1;
 			}
-			int currentScenario = _currentScenario;
+			int lastScenarioID = _currentScenario;
 			_currentScenario = value;
 			// Saved before anything else so Open() can restore the last pick.
 			PlayerPrefs.SetInt(GamePlayerPrefKeys.LastSelectedScenario.ToString(), value);
@@ -56,7 +56,7 @@ public class ScenarioModal : GenericModalWindow
 			scenario.GenerateNewMap();
 			// The map is regenerated on every assignment, but the text is only redrawn when the id
 			// actually changes.
-			if (currentScenario != _currentScenario)
+			if (lastScenarioID != _currentScenario)
 			{
 				StartCoroutine(UpdateDisplay());
 			}
