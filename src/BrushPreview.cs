@@ -39,9 +39,9 @@ return new Vector2(Mathf.CeilToInt(size.x / gridSize), Mathf.CeilToInt(size.y / 
 private void OnDrawGizmosSelected()
 {
 int gridSize = map.gridSize;
-Vector2 vector = new Vector2(tileArea.x * gridSize, tileArea.y * gridSize);
+Vector2 size = new Vector2(tileArea.x * gridSize, tileArea.y * gridSize);
 Gizmos.color = Color.red;
-Gizmos.DrawWireCube(transform.position, vector);
+Gizmos.DrawWireCube(transform.position, size);
 Color color = Color.red;
 color.a *= 0.5f;
 Gizmos.color = color;
@@ -51,8 +51,7 @@ TilePosition tilePosition = new TilePosition(map);
 tilePosition.column = (int)gridPosition.x;
 tilePosition.row = (int)gridPosition.y;
 tilePosition.tileArea = tileArea;
-TilePosition[] allTiles = tilePosition.allTiles;
-foreach (TilePosition tile in allTiles)
+foreach (TilePosition tile in tilePosition.allTiles)
 {
 if (map.FindTile(tile) != null)
 {

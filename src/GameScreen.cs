@@ -376,8 +376,6 @@ public class GameScreen : GenericWindow {
 		
 		TilePosition position = new TilePosition(mapInstance); 
 		
-		int tilesPerRow = Mathf.CeilToInt((map.width/2)); 
-		
 		position.row = -(id/map.width);
 		position.column = id%map.width; 
 	
@@ -511,8 +509,6 @@ public class GameScreen : GenericWindow {
 			
 			Tile[] neighbors = map.GetNeighbors(tile);
 			
-			int counter = 0; 
-			
 			for(int i = 0; i < neighbors.Length; i++) {
 				
 				Tile neighbor = neighbors[i];
@@ -521,8 +517,6 @@ public class GameScreen : GenericWindow {
 					
 					if(neighbor.isMonster == false && neighbor.visited == false && neighbor.isTown == false &&  neighbor.surroundedBy <= 1 && tile.surroundedBy == 0 && neighbor.empty == false) {
 						
-						
-						counter++;
 						
 						StartCoroutine(Dig(digDelay, neighbor)); 
 						
@@ -618,7 +612,7 @@ public class GameScreen : GenericWindow {
 			for(int i = 0; i < maxMapGenLoops; i++) {
 				UpdateTile(scenario.map.tiles[currentTileID].id);
 				
-				progressBar.slider.value = ((float) currentTileID/ (float) totalTiles); 
+				progressBar.slider.value = ((float) currentTileID/ totalTiles); 
 				
 				// currentTileID stops at the last index instead of running past the tiles array.
 				if(currentTileID < totalTiles - 1) {

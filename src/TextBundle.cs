@@ -20,9 +20,8 @@ public List<TextReference> collection;
 /// </summary>
 public TextBundle()
 {
-List<TextReference> list = new List<TextReference>();
-list.Add(new TextReference());
-collection = list;
+collection = new List<TextReference>();
+collection.Add(new TextReference());
 }
 
 public string GetText(string key)

@@ -22,8 +22,7 @@ public void RefreshTextInstances()
 // Each Text uses its GameObject name as the lookup key.
 if (textInstances != null)
 {
-Text[] array = textInstances;
-foreach (Text target in array)
+foreach (Text target in textInstances)
 {
 SetText(target);
 }

@@ -37,15 +37,13 @@ public class Texture2DUtility : MonoBehaviour
     // no implementation currently
     public static Sprite[] SpritesFromTexture (Texture2D texture, float scale = 1)
     {
-        Sprite[] sprites = null;
-        return sprites;
+        return null;
     }
 
     // no implementation currently
     public static string SpriteAssetPath (Sprite sprite)
     {
-        string retVal = null;
-        return retVal;
+        return null;
     }
 
     // resize the supplied texture
